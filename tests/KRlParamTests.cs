@@ -48,6 +48,9 @@ namespace KRlParamBD.Tests
             Assert.Equal(0, wParam.ProgramLogin(new object[] { "ana" }, out wDataOut, out wError));
             Assert.Equal(new object[] { "ana" }, (object[])wDataOut);
             Assert.Equal("", wError);
+            // Un error de comunicacion al ingresar no es un ingreso exitoso
+            g_servidor.Reiniciar();
+            Assert.Equal(1, wParam.ProgramLogin(new object[] { "ana" }, out wDataOut, out wError));
         }
 
         [Fact]
