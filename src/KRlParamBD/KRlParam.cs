@@ -23,8 +23,8 @@ namespace KRlParamBD
        private object g_data_out;
        private string g_Txterror;
 
-       string g_valueA;
-       string g_valueB;
+       string g_servidor;
+       string g_puerto;
        private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
 
        public KRlParam()
@@ -36,20 +36,20 @@ namespace KRlParamBD
        /// </summary>
        private void InicializaServer()
        {
-           Set_Appserver(this.g_valueA, this.g_valueB);
+           Set_Appserver(this.g_servidor, this.g_puerto);
            if (ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror) == 1)
                throw new System.Runtime.InteropServices.COMException(this.g_Txterror);
        }
 
        #region WCFProyectos
 
-       public void Set_Appserver(string valueA, string valueB)
+       public void Set_Appserver(string pStServidor, string pStPuerto)
        {
 
-           g_valueA = valueA;
-           g_valueB = valueB;
+           g_servidor = pStServidor;
+           g_puerto = pStPuerto;
 
-           com = new ServiceWrapper<IKRlParamWCF>(valueA, valueB).Channel;
+           com = new ServiceWrapper<IKRlParamWCF>(pStServidor, pStPuerto).Channel;
 
        }
 
