@@ -148,19 +148,19 @@ namespace KRlParamBD
 
        public object AS_DataRequest(string ProviderName, object Data)
        {
-           object[] dynamicObjectBinder;
+           object[] oData;
            if (!(Data is System.DBNull))
            {
-               dynamicObjectBinder = (object[])Data;
+               oData = (object[])Data;
            }
            else
            {
-               dynamicObjectBinder = new object[1];
-               dynamicObjectBinder[0] = "";
+               oData = new object[1];
+               oData[0] = "";
            }
            try
            {
-               return this.com.AS_DataRequest(ProviderName, dynamicObjectBinder);
+               return this.com.AS_DataRequest(ProviderName, oData);
            }
            catch (FaultException e)
            {
@@ -171,7 +171,7 @@ namespace KRlParamBD
                //Se Vuelve a Inicializar el Server
                InicializaServer();
                //Se  ejecuta el metodo correspondiente
-               return com.AS_DataRequest(ProviderName, dynamicObjectBinder);
+               return com.AS_DataRequest(ProviderName, oData);
            }
            catch (TimeoutException e)
            {
