@@ -5,7 +5,7 @@ using Xunit;
 namespace KRlParamBD.Tests
 {
     /// <summary>
-    ///     Una prueba por trabajo de JOBS.md: KRlParam como lo usa su cliente COM, contra el servidor sustituto
+    ///     Una prueba por trabajo: KRlParam como lo usa su cliente COM, contra el servidor sustituto
     /// </summary>
     public class KRlParamTests : IClassFixture<ServidorFixture>
     {
@@ -28,7 +28,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J1_SetAppserver_ConectaAlHostYPuertoDados()
+        public void SetAppserver_ConectaAlHostYPuertoDados()
         {
             KRlParam wParam = new KRlParam();
             Assert.ThrowsAny<Exception>(() => wParam.Set_Appserver("localhost", ServidorFixture.PuertoLibre()));
@@ -37,7 +37,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J2_ProgramLogin_DevuelveCodigoDatosYError()
+        public void ProgramLogin_DevuelveCodigoDatosYError()
         {
             KRlParam wParam = new KRlParam();
             wParam.Set_Appserver("localhost", g_servidor.Puerto);
@@ -54,7 +54,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J3_LecturasDelProveedor()
+        public void LecturasDelProveedor()
         {
             KRlParam wParam = Conectar("luis");
             object wParams = new object[] { "a", "b" };
@@ -98,7 +98,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J4_EscriturasDelProveedor()
+        public void EscriturasDelProveedor()
         {
             KRlParam wParam = Conectar("marta");
             object wOwner = "dueno";
@@ -112,7 +112,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J5_Generic()
+        public void Generic()
         {
             KRlParam wParam = Conectar("luis");
             object wDataOut;
@@ -122,7 +122,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J6_BuscarFechaServidor()
+        public void BuscarFechaServidor()
         {
             KRlParam wParam = Conectar("luis");
             Assert.InRange(wParam.BuscarFechaServidor(), DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
@@ -130,7 +130,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J7_J10_ActualizarSalidasYAsignaEmpresaLleganAlServidor()
+        public void ActualizarSalidasYAsignaEmpresaLleganAlServidor()
         {
             KRlParam wParam = Conectar("pedro");
             wParam.ActualizarSalidas("PRG07");
@@ -141,7 +141,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J8_BuscarPathProgramaArreglo()
+        public void BuscarPathProgramaArreglo()
         {
             KRlParam wParam = Conectar("luis");
             object wDataOut;
@@ -151,7 +151,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J9_GenerarRMT()
+        public void GenerarRMT()
         {
             KRlParam wParam = Conectar("luis");
             Assert.Equal(3, wParam.GenerarRMT(new object[] { "a", "b", "c" }));
@@ -159,7 +159,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J11_EjecutarSQL()
+        public void EjecutarSQL()
         {
             KRlParam wParam = Conectar("luis");
             object wDataOut;
@@ -170,7 +170,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J12_TrasReiniciarElServidor_LasLecturasVuelvenAIngresar()
+        public void TrasReiniciarElServidor_LasLecturasVuelvenAIngresar()
         {
             KRlParam wParam = Conectar("rosa");
             g_servidor.Reiniciar();
@@ -182,7 +182,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J12_TrasReiniciarElServidor_EjecutarSQLVuelveAIngresar()
+        public void TrasReiniciarElServidor_EjecutarSQLVuelveAIngresar()
         {
             KRlParam wParam = Conectar("rosa");
             g_servidor.Reiniciar();
@@ -192,7 +192,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J12_TrasReiniciarElServidor_GenericYASExecuteNoReintentan()
+        public void TrasReiniciarElServidor_GenericYASExecuteNoReintentan()
         {
             KRlParam wParam = Conectar("rosa");
             g_servidor.Reiniciar();
@@ -206,7 +206,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J13_UnaFallaDelServidorLlegaComoCOMException()
+        public void UnaFallaDelServidorLlegaComoCOMException()
         {
             KRlParam wParam = new KRlParam();
             wParam.Set_Appserver("localhost", g_servidor.Puerto);
@@ -214,7 +214,7 @@ namespace KRlParamBD.Tests
         }
 
         [Fact]
-        public void J14_DisposeCierraElCanal()
+        public void DisposeCierraElCanal()
         {
             KRlParam wParam = Conectar("luis");
             wParam.Dispose();
